@@ -1,0 +1,97 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using System.Xml.Linq;
+
+public class PrivacyPolicyLoader : MonoBehaviour {
+
+    public static PrivacyPolicyLoader instance;
+
+    public CanvasGroup privacyPanel;
+
+    public Text privacyPolicyTitleText;
+    public Text privacyPolicyText;
+    public Text privacyPolicyLink;
+    public Text privacyPolicyEmail;
+    public GameObject contentHolder;
+
+
+    private string textPrivacyPolicy = string.Empty;
+    private string linkPrivacyPolicy = string.Empty;
+    private string emailPrivacyPolicy = string.Empty;
+
+    void Awake()
+    {
+        if (instance != null)
+            Destroy(gameObject);
+        instance = this;
+    }
+
+    // Use this for initialization
+    void Start () {
+
+        DisablePanel();
+
+        privacyPolicyTitleText.text = "Privacy Policy";
+
+        StartCoroutine(LoadPrivacy());
+    }
+
+    IEnumerator LoadPrivacy()
+    {
+        ResourceRequest rr = Resources.LoadAsync<TextAsset>("privacy_policy");
+        while (!rr.isDone)
+        {
+            yield return null;
+        }
+        TextAsset asset = rr.asset as TextAsset;
+        XElement root = XElement.Parse(asset.ToString());
+
+        var resources = root.Element("resources");
+        var strings = root.Elements("string");
+        foreach(var e in strings)
+        {
+            if (e.Attribute("name").Value == "privacy_policy_link_text") { linkPrivacyPolicy = e.Element("a").Value; }            
+            if (e.Attribute("name").Value == "name_of_account") { textPrivacyPolicy += e.Value; }
+            if (e.Attribute("name").Value == "privacy_policy_body_text") { textPrivacyPolicy += e.Value; }
+            if (e.Attribute("name").Value == "email") { emailPrivacyPolicy += e.Value; }
+        }
+
+        privacyPolicyLink.text = linkPrivacyPolicy;
+        privacyPolicyText.supportRichText = true;
+        privacyPolicyText.text = textPrivacyPolicy;
+        privacyPolicyEmail.text = emailPrivacyPolicy;
+
+        contentHolder.SetActive(false);
+        yield return null;
+        contentHolder.SetActive(true);
+        yield return null;
+        contentHolder.SetActive(false);
+        yield return null;
+        contentHolder.SetActive(true);
+    }
+
+    public void DisablePanel()
+    {
+        privacyPanel.alpha = 0;
+        privacyPanel.blocksRaycasts = false;
+        privacyPanel.interactable = false;
+    }
+
+    public void EnablePanel()
+    {
+        privacyPanel.alpha = 1;
+        privacyPanel.blocksRaycasts = true;
+        privacyPanel.interactable = true;
+    }
+
+    public void GoToSitePrivacyPolicy()
+    {
+        Application.OpenURL(linkPrivacyPolicy);
+    }
+
+    public void GoToEmail()
+    {
+        Application.OpenURL("mailto:" + emailPrivacyPolicy);
+    }
+}
