@@ -427,6 +427,7 @@ public class MenuManager : MonoBehaviour {
 
         ShowMenu(transitionMenu);    
         GlobalVariables.sceneToLoad = 1;         
+        StartCoroutine(LoadSceneAfterTransition());
     }
 
     public void NewGame()
@@ -444,6 +445,13 @@ public class MenuManager : MonoBehaviour {
         Parser.ClearAll();     
         ShowMenu(transitionMenu);
         GlobalVariables.sceneToLoad = 0;
+        StartCoroutine(LoadSceneAfterTransition());
+    }
+
+    IEnumerator LoadSceneAfterTransition()
+    {
+        yield return new WaitForSeconds(1f);
+        SceneManager.LoadScene(GlobalVariables.sceneToLoad);
     }
 
 
@@ -654,7 +662,7 @@ public class MenuManager : MonoBehaviour {
         if (!PlayerPrefs.HasKey("isFirstStart")) //prvi put da si bio - ucitaj start save z citav ga u internu memoriju
         {
             PlayerPrefs.SetInt("isFirstStart", 1);
-            PlayerPrefs.SetInt("SaveIndex", 0);
+            PlayerPrefs.SetInt("SaveIndex", 2);
             Parser.SaveXMLsavedDesign();
         }
         

@@ -350,7 +350,7 @@ public class Parser
         }
     }
 
-    public static GameObject getSakaObject(int index)
+    public static GameObject getSakaObject(int index = 0)
     {
         if (listSakaObject == null)
         {

@@ -186,6 +186,7 @@ public class ZenvirixCMS : MonoBehaviour
 
     public void RewardFinished(string amount)
     {
+        if (AdManager.instance != null) AdManager.instance.RewardFinished();
 
         if (currentItem != null)
         {

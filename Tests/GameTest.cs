@@ -1,0 +1,75 @@
+// Each test starts the game as the example does, on a fresh persistentDataPath. The stand-in's
+// state is global, so tests run one at a time; the game's own static fields outlive a reset of
+// the stand-in, so they are put back to their first values here.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    static List<(FieldInfo field, object value)> firstValues;
+    protected static readonly string Assets = FindAssets();
+    protected readonly string Data = Path.Combine(Path.GetTempPath(), "nails-test-" + Guid.NewGuid().ToString("N"));
+    protected readonly List<string> Log = new List<string>();
+
+    protected GameTest() => Start();
+
+    protected void Start()
+    {
+        ResetGameStatics();
+        Player.Reset();
+        Player.Output = Log.Add;
+        Host.Start(Assets, Data);
+    }
+
+    // Quits (PlayerPrefs are saved) and starts the game again on the same data.
+    protected void Restart()
+    {
+        Player.Quit();
+        Start();
+    }
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string c in commands) Host.Execute(c);
+    }
+
+    protected static GameObject Find(string spec) => Host.Find(spec);
+
+    public void Dispose()
+    {
+        Player.Reset();
+        if (Directory.Exists(Data)) Directory.Delete(Data, true);
+    }
+
+    static void ResetGameStatics()
+    {
+        Assembly game = typeof(MenuManager).Assembly;
+        if (firstValues == null)
+        {
+            firstValues = new List<(FieldInfo, object)>();
+            foreach (Type t in game.GetTypes())
+            {
+                if (t.ContainsGenericParameters) continue;
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) firstValues.Add((f, f.GetValue(null)));
+            }
+        }
+        foreach (var (field, value) in firstValues) field.SetValue(null, value);
+        DoOnMainThread.ExecuteOnMainThread.Clear();
+    }
+
+    static string FindAssets()
+    {
+        for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            if (Directory.Exists(Path.Combine(d.FullName, "Assets", "Resources"))) return Path.Combine(d.FullName, "Assets");
+        throw new DirectoryNotFoundException("Assets");
+    }
+}
