@@ -187,16 +187,22 @@ OBJECT is a name, a path A/B/C, or name[i] for the i-th object of that name.";
                 foreach (MemberInfo m in type.GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 {
                     object v;
+                    if (c is Renderer && (m.Name == "material" || m.Name == "materials")) continue;
                     try { v = m is FieldInfo f ? f.GetValue(c) : m is PropertyInfo p && p.GetIndexParameters().Length == 0 && p.CanRead ? p.GetValue(c) : null; }
                     catch (Exception) { continue; }
                     string s = Simple(v);
                     if (s != null) parts.Add(m.Name + "=" + s);
                 }
             if (c is Animator an && an.ToString() != "") parts.Add(an.ToString());
-            if (c is Renderer r) parts.AddRange(r.sharedMaterials.Where(x => x != null).Select(x => "material " + x.name + " " + x.color + " _BaseColor " + x.GetColor("_BaseColor")));
+            if (c is Renderer r)
+                foreach (Material x in r.sharedMaterials.Where(x => x != null))
+                    parts.Add("material " + x.name + " _Color " + x.color + " _BaseColor " + x.GetColor("_BaseColor") + string.Concat(x.GetTexturePropertyNames().Select(n => " " + n + "=" + Describe(x.GetTexture(n)))));
             Console.WriteLine("  " + c.GetType().Name + (parts.Count > 0 ? ": " + string.Join(", ", parts) : ""));
         }
     }
+
+    // a texture's name, size and how many of its pixels are painted (alpha above 0)
+    static string Describe(Texture t) => t is Texture2D t2 ? t2.name + " " + t2.width + "x" + t2.height + " painted " + t2.GetPixels32().Count(p => p.a > 0) : t?.name;
 
     static string Simple(object v)
     {

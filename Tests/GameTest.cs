@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -41,6 +42,17 @@ public abstract class GameTest : IDisposable
     }
 
     protected static GameObject Find(string spec) => Host.Find(spec);
+
+    protected static GameObject Nail(int finger) => Parser.getSakaObject(finger);
+
+    // pixels of a nail's paint texture (or glitter mask) with some alpha
+    protected static int Painted(int finger, string texture = "_zacrtanje") =>
+        ((Texture2D)Nail(finger).GetComponent<Renderer>().material.GetTexture(texture)).GetPixels32().Count(p => p.a > 0);
+
+    protected void NewDesign() => Run("call MenuManager.NewGame", "wait 1.2");
+
+    // a stroke over the middle of the screen, where the zoomed nail is
+    protected void Stroke(float x = 940, float y = 500) => Run($"down {x} {y}", $"drag {x + 50} {y + 80} 8", "up");
 
     public void Dispose()
     {

@@ -161,6 +161,7 @@ namespace UnityEngine
         public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one;
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
+        public string[] GetTexturePropertyNames() => textures.Keys.ToArray();
         public bool HasProperty(string name) => colors.ContainsKey(name) || textures.ContainsKey(name) || floats.ContainsKey(name);
         internal override Object CloneAsset() => new Material(this);
     }
