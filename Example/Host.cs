@@ -177,8 +177,9 @@ OBJECT is a name, a path A/B/C, or name[i] for the i-th object of that name.";
     public static void Show(GameObject g)
     {
         Transform t = g.transform;
-        Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: active={1} inHierarchy={2} layer={3} position={4} euler={5} scale={6} children={7}",
-            Path(t), g.activeSelf, g.activeInHierarchy, g.layer, t.position, t.eulerAngles, t.localScale, t.childCount));
+        Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: active={1} inHierarchy={2} layer={3} position={4} euler={5} scale={6} children={7}{8}",
+            Path(t), g.activeSelf, g.activeInHierarchy, g.layer, t.position, t.eulerAngles, t.localScale, t.childCount,
+            Camera.main != null && !(t is RectTransform) ? " screen=" + (Vector2)Camera.main.WorldToScreenPoint(t.position) : ""));
         foreach (Component c in g.GetComponents<Component>())
         {
             if (c is Transform) continue;

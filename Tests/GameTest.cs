@@ -49,6 +49,13 @@ public abstract class GameTest : IDisposable
     protected static int Painted(int finger, string texture = "_zacrtanje") =>
         ((Texture2D)Nail(finger).GetComponent<Renderer>().material.GetTexture(texture)).GetPixels32().Count(p => p.a > 0);
 
+    // where an object of the hand is on the screen, as "x y" for the pointer commands
+    protected static string OnScreen(GameObject g)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(g.transform.position);
+        return FormattableString.Invariant($"{p.x} {p.y}");
+    }
+
     protected void NewDesign() => Run("call MenuManager.NewGame", "wait 1.2");
 
     // a stroke over the middle of the screen, where the zoomed nail is

@@ -536,6 +536,8 @@ public class ScrollItem : MonoBehaviour
             GameObject.Find("Main Camera").GetComponent<AnimationSaka>().Target = Parser.lastPrstPresed;
         }
 
+        SC.stikerManager.AddSticker(GameObject.Find("StikerInterface_" + Parser.lastCirkonPresed).GetComponent<Stiker>().dataItem);
+
         // Closes the change-place button's animator after the sticker is applied.
         SC.menuManager.currentChangePlaceBtn.GetComponent<Animator>().SetBool("IsOpen", false);
     }
