@@ -16,7 +16,9 @@ public abstract class GameTest : IDisposable
 {
     static List<(FieldInfo field, object value)> firstValues;
     protected static readonly string Assets = FindAssets();
-    protected readonly string Data = Path.Combine(Path.GetTempPath(), "nails-test-" + Guid.NewGuid().ToString("N"));
+    // persistentDataPath, with the phone's Pictures folder beside it
+    protected readonly string Root = Path.Combine(Path.GetTempPath(), "nails-test-" + Guid.NewGuid().ToString("N"));
+    protected string Data => Path.Combine(Root, "data");
     protected readonly List<string> Log = new List<string>();
 
     protected GameTest() => Start();
@@ -64,7 +66,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Player.Reset();
-        if (Directory.Exists(Data)) Directory.Delete(Data, true);
+        if (Directory.Exists(Root)) Directory.Delete(Root, true);
     }
 
     static void ResetGameStatics()

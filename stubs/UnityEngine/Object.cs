@@ -236,14 +236,15 @@ namespace UnityEngine
             Engine.ActiveChanged(this, before);
         }
 
-        // Calls the method of that name (any access) on every MonoBehaviour of this object.
+        // Calls the method of that name (any access) on every MonoBehaviour of this object; a method
+        // without a parameter ignores the value.
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || c.destroyed) continue;
-                MethodInfo m = Engine.FindMethod(c.GetType(), methodName, value == null ? -1 : 1);
+                MethodInfo m = (value == null ? null : Engine.FindMethod(c.GetType(), methodName, 1)) ?? Engine.FindMethod(c.GetType(), methodName, 0);
                 if (m == null) continue;
                 received = true;
                 Engine.Invoke(mb, m, value);
