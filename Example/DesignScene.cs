@@ -81,7 +81,9 @@ public static class DesignScene
         Kit.Ui("Reward", refBtn.transform, 200, 200, typeof(Image));
         Kit.Ui("Image", refBtn.transform, 200, 200, typeof(Image));
         foreach (Transform part in refBtn.transform) part.gameObject.SetActive(false);
+        refBtn.AddComponent<LazyLoadManager>().listOfImagesForDisable = new List<Image>();
         refBtn.SetActive(false);
+        scroll.AddComponent<LazyLoadManager>().listOfImagesForDisable = new List<Image>();
 
         GameObject poses = Kit.Ui("Poses", photoMenu.transform, 1920, 200, typeof(Animator));
         Image shareImage = Kit.Ui("ShareImage", shareImageMenu.transform, 1600, 900, typeof(Image)).GetComponent<Image>();
