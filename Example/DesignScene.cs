@@ -28,11 +28,7 @@ public static class DesignScene
         Menu scrollMenu = Kit.Menu("ScrollMenu", canvas);
         Menu photoMenu = Kit.Menu("PhotoMenu", canvas);
         Menu shareImageMenu = Kit.Menu("ShareImageMenu", canvas);
-        Menu popUpMenu = Kit.Menu("PopUpMenu", canvas);
-        Text popUpText = Kit.Text("PopUpText", popUpMenu.transform, "");
-        GameObject facebookImage = Kit.Ui("FacebookImage", popUpMenu.transform, 100, 100, typeof(Image));
-        GameObject alert = Kit.Ui("Alert", canvas, 800, 120, typeof(Animator));
-        Text alertText = Kit.Text("AlertText", alert.transform, "");
+        PopUps popUps = PopUps.Build(canvas);
         Kit.Text("Text", Kit.Ui("Price", Kit.Ui("UnlockAllIOS", Kit.Ui("BottomMenu", Kit.Ui("OtherPartsOfMenu", Kit.Ui("Canvas", canvas, 1920, 1080).transform, 1920, 1080).transform, 1920, 200).transform, 200, 80).transform, 100, 40).transform, "");
         GameObject blic = Kit.Ui("Blic", canvas, 1920, 1080, typeof(Image), typeof(Blic));
         blic.GetComponent<Image>().color = new Color(1, 1, 1, 0);
@@ -148,9 +144,6 @@ public static class DesignScene
         ScrollManager scrollManager = holder.AddComponent<ScrollManager>();
         scrollManager.refToScrollBtn = refBtn.transform;
         PopUpManager popUpManager = holder.AddComponent<PopUpManager>();
-        popUpManager.popUpMenu = popUpMenu;
-        popUpManager.popUpText = popUpText;
-        popUpManager.facebookImage = facebookImage;
         holder.AddComponent<AdManager>();
         holder.AddComponent<DoOnMainThread>();
 
@@ -160,11 +153,6 @@ public static class DesignScene
         mm.scrollMenu = scrollMenu;
         mm.shareImageMenu = shareImageMenu;
         mm.firstMenuToShow = skinMenu;
-        mm.disabledObjects = new GameObject[0];
-        mm.alertAnim = alert.GetComponent<Animator>();
-        mm.textOfAlert = alertText;
-        mm.testBtns = new List<GameObject>();
-        mm.listOfFbHoldersType1 = new List<GameObject>();
         mm.bocica = bocica;
         mm.patternTopBtn = patterns[0];
         mm.patternBottomBtn = patterns[1];
@@ -223,10 +211,7 @@ public static class DesignScene
         }
 
         // --- buttons wired to the scripts ---
-        popUpManager.ok = Kit.Button("OkBtn", popUpMenu.transform, popUpManager, "ClickedOk").gameObject;
-        Kit.Text("_Ok", popUpManager.ok.transform, "OK");
-        popUpManager.cancel = Kit.Button("CancelBtn", popUpMenu.transform, popUpManager, "ClosePopUp").gameObject;
-        Kit.Text("_Cancel", popUpManager.cancel.transform, "Cancel");
+        popUps.Wire(popUpManager, mm);
 
         for (int s = 0; s < 4; s++) Kit.Button("Skin_" + s, skinMenu.transform, mm, "SetSkinColor", s);
         for (int k = 1; k <= 11; k++) Kit.Button("Shape_New" + k, skinMenu.transform, mm, "SetNailShape", "New" + k);

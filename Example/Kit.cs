@@ -1,5 +1,6 @@
 // Helpers for building the scenes' objects as the editor would hold them (blank placeholder art).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,5 +56,42 @@ public static class Kit
         GameObject g = Go(name, parent, new[] { typeof(MeshFilter), typeof(MeshRenderer) }.Concat(more).ToArray());
         g.GetComponent<MeshFilter>().mesh = mesh;
         return g;
+    }
+}
+
+// The pop-up and the alert that both scenes have, and their wiring: made with the menus (before
+// PopUpManager's Awake), wired once PopUpManager and MenuManager exist.
+public sealed class PopUps
+{
+    Menu menu;
+    Text text, alertText;
+    GameObject facebookImage;
+    Animator alert;
+
+    public static PopUps Build(Transform canvas)
+    {
+        var p = new PopUps { menu = Kit.Menu("PopUpMenu", canvas) };
+        p.text = Kit.Text("PopUpText", p.menu.transform, "");
+        p.facebookImage = Kit.Ui("FacebookImage", p.menu.transform, 100, 100, typeof(Image));
+        p.alert = Kit.Ui("Alert", canvas, 800, 120, typeof(Animator)).GetComponent<Animator>();
+        p.alertText = Kit.Text("AlertText", p.alert.transform, "");
+        return p;
+    }
+
+    public void Wire(PopUpManager popUpManager, MenuManager menuManager)
+    {
+        popUpManager.popUpMenu = menu;
+        popUpManager.popUpText = text;
+        popUpManager.facebookImage = facebookImage;
+        popUpManager.ok = Kit.Button("OkBtn", menu.transform, popUpManager, "ClickedOk").gameObject;
+        Kit.Text("_Ok", popUpManager.ok.transform, "OK");
+        popUpManager.cancel = Kit.Button("CancelBtn", menu.transform, popUpManager, "ClosePopUp").gameObject;
+        Kit.Text("_Cancel", popUpManager.cancel.transform, "Cancel");
+        menuManager.alertAnim = alert;
+        menuManager.textOfAlert = alertText;
+        menuManager.disabledObjects = new GameObject[0];
+        menuManager.testBtns = new List<GameObject>();
+        menuManager.listOfFbHoldersType1 = new List<GameObject>();
+        menuManager.zoomBtns = new List<GameObject>();
     }
 }

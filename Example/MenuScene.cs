@@ -17,11 +17,7 @@ public static class MenuScene
         Menu loadMenu = Kit.Menu("LoadMenu", meni);
         Menu transitionMenu = Kit.Menu("TransitionMenu", meni);
         Kit.Text("_Loading", Kit.Ui("Loading", meni, 400, 100).transform, "Loading...");
-        Menu popUpMenu = Kit.Menu("PopUpMenu", canvas);
-        Text popUpText = Kit.Text("PopUpText", popUpMenu.transform, "");
-        GameObject facebookImage = Kit.Ui("FacebookImage", popUpMenu.transform, 100, 100, typeof(Image));
-        GameObject alert = Kit.Ui("Alert", canvas, 800, 120, typeof(Animator));
-        Text alertText = Kit.Text("AlertText", alert.transform, "");
+        PopUps popUps = PopUps.Build(canvas);
 
         // the saved designs list: ScrollRect / Viewport / Content / RefBtn (the template)
         GameObject loadScroll = Kit.Ui("LoadScroll", loadMenu.transform, 1600, 400, typeof(ScrollRect));
@@ -57,9 +53,6 @@ public static class MenuScene
         ScrollManager scrollManager = holder.AddComponent<ScrollManager>();
         scrollManager.refToLoadScroll = content;
         PopUpManager popUpManager = holder.AddComponent<PopUpManager>();
-        popUpManager.popUpMenu = popUpMenu;
-        popUpManager.popUpText = popUpText;
-        popUpManager.facebookImage = facebookImage;
         holder.AddComponent<GiftLogic>();
         holder.AddComponent<AdManager>();
         holder.AddComponent<DoOnMainThread>();
@@ -68,12 +61,6 @@ public static class MenuScene
         menuManager.mainMenu = mainMenu;
         menuManager.transitionMenu = transitionMenu;
         menuManager.firstMenuToShow = mainMenu;
-        menuManager.disabledObjects = new GameObject[0];
-        menuManager.alertAnim = alert.GetComponent<Animator>();
-        menuManager.textOfAlert = alertText;
-        menuManager.testBtns = new List<GameObject>();
-        menuManager.listOfFbHoldersType1 = new List<GameObject>();
-        menuManager.zoomBtns = new List<GameObject>();
         menuManager.languagesAnim = languagesPanel.GetComponent<Animator>();
 
         LanguageManager languageManager = Kit.Go("LanguageManager", null).AddComponent<LanguageManager>();
@@ -91,10 +78,7 @@ public static class MenuScene
         privacy.contentHolder = privacyContent;
 
         // --- buttons wired to the scripts ---
-        popUpManager.ok = Kit.Button("OkBtn", popUpMenu.transform, popUpManager, "ClickedOk").gameObject;
-        Kit.Text("_Ok", popUpManager.ok.transform, "OK");
-        popUpManager.cancel = Kit.Button("CancelBtn", popUpMenu.transform, popUpManager, "ClosePopUp").gameObject;
-        Kit.Text("_Cancel", popUpManager.cancel.transform, "Cancel");
+        popUps.Wire(popUpManager, menuManager);
 
         Kit.Text("_NewDesign", Kit.Button("NewDesignBtn", mainMenu.transform, menuManager, "NewGame").transform, "New design");
         Button myDesigns = Kit.Button("MyDesignsBtn", mainMenu.transform, menuManager, "ShowMenu", loadMenu);

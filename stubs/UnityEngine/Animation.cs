@@ -9,23 +9,14 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
         public readonly List<string> triggers = new List<string>();
-        public string lastPlayed;
 
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
-        public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out int i) ? i : 0;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetLayerWeight(int layer, float weight) => layerWeights[layer] = weight;
         public float GetLayerWeight(int layer) => layerWeights.TryGetValue(layer, out float w) ? w : layer == 0 ? 1 : 0;
-        public void Play(string stateName) => lastPlayed = stateName;
         public override string ToString() => string.Join(", ", bools.Select(b => b.Key + "=" + b.Value).Concat(triggers.Select(t => "trigger " + t)));
     }
 
@@ -33,7 +24,6 @@ namespace UnityEngine
     {
         public string name;
         public float speed = 1;
-        public float time;
         public bool playing;
     }
 
@@ -41,12 +31,10 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : states[name] = new AnimationState { name = name };
-        public bool isPlaying => states.Values.Any(s => s.playing);
         public bool Play(string name)
         {
             foreach (AnimationState s in states.Values) s.playing = false;
             this[name].playing = true;
-            this[name].time = 0;
             return true;
         }
         public void Stop(string name) => this[name].playing = false;
@@ -54,18 +42,10 @@ namespace UnityEngine
         public bool IsPlaying(string name) => states.TryGetValue(name, out AnimationState s) && s.playing;
     }
 
-    public class AudioClip : Object { }
-
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1;
-        public bool mute;
         public int playCount;
-        public bool isPlaying => false;
         public void Play() => playCount++;
-        public void Stop() { }
-        public void PlayOneShot(AudioClip clip) => playCount++;
     }
 }
 

@@ -183,8 +183,6 @@ namespace UnityEngine
         }
 
         internal static void Later(float seconds, Action action, MonoBehaviour owner = null, string name = null) => later.Add((Time.time + seconds, action, owner, name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => later.Any(l => l.owner == mb && l.name == name);
-        internal static void CancelInvoke(MonoBehaviour mb, string name) => later.RemoveAll(l => ReferenceEquals(l.owner, mb) && l.name == name);
 
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
@@ -337,7 +335,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.Attributes.HasFlag(FieldAttributes.NotSerialized) || f.IsInitOnly) continue;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (!engineType && !Serializable(f.FieldType)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
@@ -351,7 +349,7 @@ namespace UnityEngine
             if (t.IsArray) return Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
             if (t.Assembly == typeof(Engine).Assembly) return true;
-            return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t);
+            return t.Attributes.HasFlag(TypeAttributes.Serializable) && !typeof(Delegate).IsAssignableFrom(t);
         }
 
         static object Remap(object value, Dictionary<object, object> map)

@@ -10,15 +10,10 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureWrapMode { Repeat, Clamp }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-
     public class Texture : Object
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
-        public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture
@@ -39,8 +34,6 @@ namespace UnityEngine
             if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
             Array.Copy(colors, pixels, pixels.Length);
         }
-        public Color[] GetPixels() => pixels.Select(p => (Color)p).ToArray();
-        public void SetPixels(Color[] colors) => SetPixels32(colors.Select(c => (Color32)c).ToArray());
         public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public void Apply() { }
@@ -124,14 +117,12 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>(), offsets = new Dictionary<string, Vector2>();
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
@@ -144,25 +135,20 @@ namespace UnityEngine
             renderQueue = source.renderQueue;
             colors = new Dictionary<string, Color>(source.colors);
             textures = new Dictionary<string, Texture>(source.textures);
-            floats = new Dictionary<string, float>(source.floats);
             scales = new Dictionary<string, Vector2>(source.scales);
             offsets = new Dictionary<string, Vector2>(source.offsets);
         }
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetColor(string name, Color value) => colors[name] = value;
         public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : Color.white;
         public void SetTexture(string name, Texture value) => textures[name] = value;
         public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0;
         public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
         public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one;
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
         public string[] GetTexturePropertyNames() => textures.Keys.ToArray();
-        public bool HasProperty(string name) => colors.ContainsKey(name) || textures.ContainsKey(name) || floats.ContainsKey(name);
         internal override Object CloneAsset() => new Material(this);
     }
 
@@ -210,35 +196,23 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-    }
+    public class SpriteRenderer : Renderer { }
 
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
-        public bool useWorldSpace = true;
-        public float startWidth = 1, endWidth = 1;
-        public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
         public void SetPosition(int index, Vector3 position) => points[index] = position;
         public Vector3 GetPosition(int index) => points[index];
-        public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
     }
 
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
-        public Vector3[] normals = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
         public int[] triangles = new int[0];
-        public int vertexCount => vertices.Length;
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
         internal override Object CloneAsset() => new Mesh
         {
-            vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(),
+            vertices = (Vector3[])vertices.Clone(),
             uv = (Vector2[])uv.Clone(), triangles = (int[])triangles.Clone()
         };
     }
@@ -252,9 +226,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Font font;
-        public Color color = Color.white;
-        public int fontSize;
     }
 
     public class GUIText : Behaviour
@@ -262,11 +233,7 @@ namespace UnityEngine
         public string text = "";
     }
 
-    public class Light : Behaviour
-    {
-        public Color color = Color.white;
-        public float intensity = 1;
-    }
+    public class Light : Behaviour { }
 
     // Projection through the camera's transform (perspective by default, vertical fieldOfView).
     public class Camera : Behaviour
@@ -275,9 +242,6 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f, farClipPlane = 1000;
         public bool orthographic;
         public float orthographicSize = 5;
-        public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
         float aspectOverride = -1;
 
@@ -285,7 +249,6 @@ namespace UnityEngine
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
         public float aspect { get => aspectOverride > 0 ? aspectOverride : pixelWidth / (float)pixelHeight; set => aspectOverride = value; }
         public static Camera main => Engine.Objects.Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-        public void Render() { }
 
         float HalfHeight(float z) => orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Math.PI / 360) * z;
 

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         internal virtual bool Raycast(Ray ray, float maxDistance, out RaycastHit hit) { hit = default; return false; }
     }
 
@@ -75,7 +74,7 @@ namespace UnityEngine
                 if (Vector3.Dot(n, ray.direction) > 0) n = -n;
                 Vector2 tc = uv.Length == sharedMesh.vertices.Length
                     ? uv[tri[i]] * (1 - u - w) + uv[tri[i + 1]] * u + uv[tri[i + 2]] * w : Vector2.zero;
-                hit = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t, collider = this, textureCoord = tc, triangleIndex = i / 3 };
+                hit = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t, collider = this, textureCoord = tc };
                 found = true;
             }
             return found;
@@ -88,7 +87,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Vector2 textureCoord;
-        public int triangleIndex;
         public Collider collider { get; internal set; }
         public Transform transform => collider?.transform;
     }
@@ -110,8 +108,5 @@ namespace UnityEngine
                     }
             return found;
         }
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
     }
 }

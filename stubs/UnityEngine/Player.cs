@@ -119,10 +119,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime => 1f / 60f;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup => time;
     }
 
     public static class Screen
@@ -130,7 +127,6 @@ namespace UnityEngine
         public static int width { get; internal set; } = 1920;
         public static int height { get; internal set; } = 1080;
         public static int sleepTimeout { get; set; }
-        public static float dpi => 320;
     }
 
     public static class Input
@@ -163,8 +159,6 @@ namespace UnityEngine
         public static string persistentDataPath { get; internal set; } = Path.GetFullPath("Save");
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
-        public static bool isMobilePlatform => true;
         // The phone's browser is not here: the address is printed.
         public static void OpenURL(string url) => Player.Output("OpenURL " + url);
         public static void Quit() => Player.Quit();
@@ -173,8 +167,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Player.Output(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) { Player.Errors.Add(message?.ToString()); Log("Error: " + message); }
         public static void LogException(Exception e) { Player.Errors.Add(e.ToString()); Log("Exception: " + e); }
     }
@@ -197,7 +189,7 @@ namespace UnityEngine
                         string[] p = line.Split('\t');
                         if (p.Length != 3) continue;
                         string key = Uri.UnescapeDataString(p[1]), value = Uri.UnescapeDataString(p[2]);
-                        prefs[key] = p[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture) : p[0] == "f" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+                        prefs[key] = p[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture) : (object)value;
                     }
                 return prefs;
             }
@@ -206,17 +198,14 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void DeleteKey(string key) => Prefs.Remove(key);
-        public static void DeleteAll() => Prefs.Clear();
         public static void SetInt(string key, int value) => Prefs[key] = value;
-        public static void SetFloat(string key, float value) => Prefs[key] = value;
         public static void SetString(string key, string value) => Prefs[key] = value ?? "";
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllLines(FilePath, Prefs.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" +
+            File.WriteAllLines(FilePath, Prefs.Select(kv => (kv.Value is int ? "i" : "s") + "\t" +
                 Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
         }
     }
@@ -225,21 +214,18 @@ namespace UnityEngine
     {
         public string text { get; }
         public byte[] bytes { get; }
-        public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] data) { bytes = data; text = System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
         public override string ToString() => text;
     }
 
     public class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
-        public float progress => 1;
     }
 
     public class ResourceRequest : AsyncOperation

@@ -20,7 +20,6 @@ namespace UnityEngine.Events
         internal List<(Object target, string method, object arg)> persistent = new List<(Object, string, object)>();
 
         public void AddPersistentListener(Object target, string method, object argument = null) => persistent.Add((target, method, argument));
-        public int GetPersistentEventCount() => persistent.Count;
 
         protected void InvokePersistent(object dynamicArg)
         {
@@ -55,8 +54,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke()
         {
             InvokePersistent(null);
@@ -69,8 +66,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0)
         {
             InvokePersistent(arg0);
@@ -107,18 +102,13 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position;
-        public Vector2 pressPosition;
-        public Vector2 delta;
         public bool dragging;
-        public int pointerId;
     }
 
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 }
 
@@ -127,7 +117,6 @@ namespace UnityEngine.UI
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
         public Color32 color;
         public Vector2 uv0;
     }
@@ -137,12 +126,10 @@ namespace UnityEngine.UI
         readonly List<UIVertex> vertices = new List<UIVertex>();
         readonly List<int> indices = new List<int>();
         public int currentVertCount => vertices.Count;
-        public int currentIndexCount => indices.Count;
         public void Clear() { vertices.Clear(); indices.Clear(); }
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = vertices[i];
         public void SetUIVertex(UIVertex vertex, int i) => vertices[i] = vertex;
-        public void AddVert(UIVertex v) => vertices.Add(v);
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) => vertices.Add(new UIVertex { position = position, color = color, uv0 = uv0, normal = Vector3.forward * -1 });
+        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) => vertices.Add(new UIVertex { position = position, color = color, uv0 = uv0 });
         public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
         internal List<UIVertex> Vertices => vertices.ToList();
     }
@@ -159,14 +146,11 @@ namespace UnityEngine.UI
     {
         static Material defaultGraphicMaterial;
         public Color color = Color.white;
-        public bool raycastTarget = true;
         [SerializeField] Material m_Material;
 
         public static Material defaultMaterial => defaultGraphicMaterial ??= new Material((Shader)null) { name = "Default UI Material" };
         public virtual Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        public void SetVerticesDirty() { }
-        public void SetAllDirty() { }
 
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
@@ -196,38 +180,20 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public Sprite overrideSprite;
         public bool preserveAspect;
-        public float fillAmount = 1;
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
     }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
         public Font font;
-        public int fontSize = 14;
         public bool supportRichText = true;
     }
 
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable
+    public class Button : UIBehaviour
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
-
-    public class Toggle : Selectable
-    {
-        public bool isOn;
     }
 
     public abstract class LayoutGroup : UIBehaviour { }
@@ -247,7 +213,6 @@ namespace UnityEngine.UI
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
-        public bool horizontal = true, vertical = true;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         [SerializeField] Vector2 m_NormalizedPosition = new Vector2(0, 1);
         [NonSerialized] int lastChildCount;
