@@ -335,7 +335,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.Attributes.HasFlag(FieldAttributes.NotSerialized) || f.IsInitOnly) continue;
+                    if (f.IsNotSerialized || f.IsInitOnly) continue;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (!engineType && !Serializable(f.FieldType)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
@@ -349,7 +349,7 @@ namespace UnityEngine
             if (t.IsArray) return Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
             if (t.Assembly == typeof(Engine).Assembly) return true;
-            return t.Attributes.HasFlag(TypeAttributes.Serializable) && !typeof(Delegate).IsAssignableFrom(t);
+            return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t);
         }
 
         static object Remap(object value, Dictionary<object, object> map)
