@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<Coroutine> running = new List<Coroutine>();
-        static readonly List<(float at, Action action, MonoBehaviour owner, string name)> later = new List<(float, Action, MonoBehaviour, string)>();
+        static readonly List<(float at, Action action, MonoBehaviour owner)> later = new List<(float, Action, MonoBehaviour)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static bool Building;
         internal static bool InEndOfFrame;
@@ -182,7 +182,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Later(float seconds, Action action, MonoBehaviour owner = null, string name = null) => later.Add((Time.time + seconds, action, owner, name));
+        internal static void Later(float seconds, Action action, MonoBehaviour owner) => later.Add((Time.time + seconds, action, owner));
 
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
