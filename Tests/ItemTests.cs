@@ -90,6 +90,31 @@ public class ItemTests : GameTest
     }
 
     [Fact]
+    public void ACopiedStickerAndRhinestoneKeepTheirTurnWhenFirstDragged()
+    {
+        NewDesign();
+        Run("call MenuManager.ShowColoringPanel");
+        // a turn counts from where the last drag ended
+        foreach (string item in new[] { "STICKERS StikerInterface_0 960", "CIRKONI Rhinestone_0 1020" })
+        {
+            string[] w = item.Split(' ');
+            Run("call MenuManager.SelectCategory " + w[0], "call MenuManager.OpenCloseChangePlaceBtns " + w[1], "call MenuManager.Place",
+                "call MenuManager.RotateStickerClickDown", $"down {w[2]} 540", $"drag {int.Parse(w[2]) + 60} 540", "up", "call MenuManager.RotateStickerClickUp");
+        }
+        Run("call MenuManager.Copy", "call MenuManager.CopyFromFinger Copy_2", "call MenuManager.CopyFromFinger Copy_4", "call MenuManager.CloseCopy", "wait 0.3");
+        foreach (string holder in new[] { "StikerHolder", "CirkonHolder" })
+        {
+            Transform copy = Nail(4).transform.Find(holder).GetChild(0);
+            Vector3 at = copy.position, screen = Camera.main.WorldToScreenPoint(at);
+            float turn = copy.eulerAngles.z;
+            Assert.InRange(turn, 1, 359);
+            Run("down " + OnScreen(copy.gameObject), System.FormattableString.Invariant($"drag {screen.x + 10} {screen.y - 25}"), "up");
+            Assert.NotEqual(at, copy.position);
+            Assert.Equal(turn, copy.eulerAngles.z, 2);
+        }
+    }
+
+    [Fact]
     public void ScalingSkipsAStepThatWouldLeaveTheSizeLimits()
     {
         Open("CIRKONI", "Rhinestone_0", "RefreshRhinestones");

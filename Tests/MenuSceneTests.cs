@@ -156,12 +156,13 @@ public class MenuSceneTests : GameTest
     public void J11_ResumeStoresTheGiftTimesOncePaysTheInstallBonusOnceAndNotifies()
     {
         PlayerPrefs.SetInt("DownLoadInstall", 1);
-        Run("call MyPlayer.SetPlayer", "pause", "resume");
+        Run("pause", "resume");
         string first = PlayerPrefs.GetString("LastStartTime");
         Assert.NotEqual("", first);
         Assert.True(PlayerPrefs.HasKey("LastDailyRewards"));
         Assert.Equal(1300, MyPlayer.myMoney);
         PlayerPrefs.SetString("LastStartTime", "kept");
+        Restart();
         Run("pause", "resume");
         Assert.Equal("kept", PlayerPrefs.GetString("LastStartTime"));
         Assert.Equal(1300, MyPlayer.myMoney);
@@ -172,7 +173,6 @@ public class MenuSceneTests : GameTest
     [Fact]
     public void J12_TheWalletStartsAt1000BuysOnlyWhatItCanPayAndPersists()
     {
-        Run("call MyPlayer.SetPlayer");
         Assert.Equal(1000, MyPlayer.myMoney);
         Assert.Equal("guest", MyPlayer.myUser);
         Run("call Parser.buyItem lak_5 100", "call Parser.buyItem lak_6 5000", "call MyPlayer.AddMoney 50");
@@ -181,7 +181,6 @@ public class MenuSceneTests : GameTest
         Assert.False(PlayerPrefs.HasKey("lak_6_guest"));
         Assert.Equal("lak_5", PlayerPrefs.GetString("dataUpdateParseguest"));
         Restart();
-        Run("call MyPlayer.SetPlayer");
         Assert.Equal(950, MyPlayer.myMoney);
         Assert.Equal(0, ((LakItem)Parser.GetCategoryShop("LAKOVI")[4]).price);
         Assert.NotEqual(0, ((LakItem)Parser.GetCategoryShop("LAKOVI")[5]).price);

@@ -882,6 +882,7 @@ public class MenuManager : MonoBehaviour {
 			tmpObj.AddComponent<ZenvirixCMS> ();
 			GlobalVariables.dontLoaFbNative = true;
 		}
+		MyPlayer.SetPlayer();
 
     }
 

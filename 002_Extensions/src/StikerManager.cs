@@ -96,7 +96,7 @@ public class StikerManager : MonoBehaviour
 
     /// <summary>
     /// Restores a saved sticker on the given nail: SetStikerXML applies the stored local position,
-    /// scale and rotation, with no raycast or edit holder.
+    /// scale and rotation, with no raycast or edit holder; its roll is kept for the first drag.
     /// </summary>
     public void AddSticker(StikerItem data, Transform nailObject)
     {
@@ -104,6 +104,7 @@ public class StikerManager : MonoBehaviour
         Stiker.name = "Stiker";
         Stiker.transform.parent = nailObject.Find("StikerHolder").transform;
         Stiker.GetComponent<Stiker>().SetStikerXML(data.GetCopy());
+        Stiker.GetComponent<LastRotation>().lastRotationPosZ = Stiker.transform.eulerAngles.z;
     }
 
     /// <summary>
@@ -159,6 +160,7 @@ public class StikerManager : MonoBehaviour
         GameObject Cirkon = (GameObject)GameObject.Instantiate(cirkon, startPosition, cirkon.transform.rotation);
         Cirkon.transform.parent = nailObject.Find("CirkonHolder").transform;
         Cirkon.GetComponent<Cirkon>().SetCirkonXML(data.GetCopy());
+        Cirkon.GetComponent<LastRotation>().lastRotationPosZ = Cirkon.transform.eulerAngles.z;
     }
 
     /// <summary>
