@@ -110,6 +110,11 @@ public class DesignSceneTests : GameTest
         Run("call MenuManager.SelectCategory STICKERS", "call MenuManager.OpenCloseChangePlaceBtns StikerInterface_0", "call MenuManager.Place", "call MenuManager.ResetAll", "frames 1");
         Assert.Equal(0, Painted(2));
         Assert.Equal(0, Nail(2).transform.Find("StikerHolder").childCount);
+        // paint after ResetAll stays on the nail when another finger is chosen and then this one again
+        Run("call MenuManager.SelectCategory LAKOVI", "call MenuManager.ResetAll");
+        Stroke();
+        Run("call MenuManager.Zoom 3", "wait 1", "call MenuManager.Zoom 2", "wait 1", "down 960 540", "up");
+        Assert.True(Painted(2) >= painted);
         Assert.Empty(Player.Errors);
     }
 
@@ -141,6 +146,11 @@ public class DesignSceneTests : GameTest
         Assert.Equal(127 * 127, Tap("Large"));
         Assert.Equal(63 * 63, Tap("Medium"));
         Assert.Equal(31 * 31, Tap("Small"));
+        // the grey point brush tints the polish colour to about half
+        Color32 tint = SC.farbanje.bojaAlfe;
+        Color32 dot = ((Texture2D)Nail(2).GetComponent<Renderer>().material.GetTexture("_zacrtanje")).GetPixels32().First(p => p.a > 0);
+        Assert.InRange(dot.r, tint.r / 2 - 1, tint.r / 2 + 1);
+        Assert.InRange(dot.b, tint.b / 2 - 1, tint.b / 2 + 1);
     }
 
     [Fact]

@@ -64,8 +64,9 @@ public class ItemTests : GameTest
         Assert.Equal(-0.002f, sticker.transform.position.z, 3);
         Run("call MenuManager.ScaleStickerClickDown", "down 990 580", "drag 1030 580 4", "up", "call MenuManager.ScaleStickerClickUp");
         Assert.InRange(sticker.transform.localScale.x, 0.7f, 0.99f);
+        // the turn counts from the press, not from where the scale drag ended (1030)
         Run("call MenuManager.RotateStickerClickDown", "down 990 580", "drag 1010 580 2", "up", "call MenuManager.RotateStickerClickUp");
-        Assert.NotEqual(0, sticker.transform.localEulerAngles.z);
+        Assert.InRange(sticker.transform.localEulerAngles.z, 300, 340);
         Run("call MenuManager.CopySticker");
         Assert.Equal(2, holder.childCount);
         Assert.Equal(sticker.transform.localScale, holder.GetChild(1).localScale);
@@ -94,7 +95,6 @@ public class ItemTests : GameTest
     {
         NewDesign();
         Run("call MenuManager.ShowColoringPanel");
-        // a turn counts from where the last drag ended
         foreach (string item in new[] { "STICKERS StikerInterface_0 960", "CIRKONI Rhinestone_0 1020" })
         {
             string[] w = item.Split(' ');
@@ -198,6 +198,8 @@ public class ItemTests : GameTest
         Assert.Equal(stickerAt, Nail(2).transform.Find("StikerHolder").GetChild(0).localPosition);
         Assert.Equal("Square", Nail(2).transform.Find("CirkonHolder").GetChild(0).GetComponent<Cirkon>().dataItem.mesh);
         Assert.Equal("Ring_1", Find("RingInstanca_3").GetComponent<Jewel>().GetJewel().mesh);
+        Assert.Equal(((JewelItem)Parser.GetCategoryShop("JEWELS")[0]).listCirkon[0].refractionColor,
+            Find("RingInstanca_3").GetComponent<Jewel>().GetJewel().listCirkon[0].refractionColor);
         Assert.Null(Find("RingInstanca_2").GetComponent<Jewel>().GetJewel());
         Assert.Empty(Player.Errors);
     }

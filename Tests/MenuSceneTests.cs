@@ -206,9 +206,11 @@ public class MenuSceneTests : GameTest
         Animator alert = Find("Alert").GetComponent<Animator>();
         Run("call MenuManager.ShowAlertWithMessage 1", "call MenuManager.ShowAlertWithMessage 3");
         Assert.True(alert.GetBool("Open"));
+        Assert.Equal(LanguageManager.messages[1], Find("AlertText").GetComponent<Text>().text);
         Run("wait 2.1");
         Assert.False(alert.GetBool("Open"));
         Run("call MenuManager.StartAlert", "frames 1");
         Assert.True(alert.GetBool("Open"));
+        Assert.Equal(LanguageManager.messages[3], Find("AlertText").GetComponent<Text>().text);
     }
 }

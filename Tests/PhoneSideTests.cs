@@ -73,10 +73,11 @@ public class PhoneSideTests : GameTest
     public void J28_TurningUserInteractionOffDropsThePointerUntilItIsTurnedOn()
     {
         NewDesign();
-        Run("call MenuManager.ShowColoringPanel", "send ZenvirixCMS TurnOffUserInteraction");
+        Run("call MenuManager.ShowColoringPanel", "send ZenvirixCMS TurnOffUserInteraction", "send ZenvirixCMS TurnOffUserInteraction");
         Stroke();
         Assert.Equal(0, Painted(2));
         Assert.Null(EventSystem.current);
+        Assert.Empty(Input.touches);
         Run("send ZenvirixCMS TurnOnUserInteraction");
         Assert.NotNull(EventSystem.current);
         Stroke();
@@ -97,6 +98,7 @@ public class PhoneSideTests : GameTest
 
         ZenvirixCMS cms = Find("ZenvirixCMS").GetComponent<ZenvirixCMS>();
 #pragma warning disable CS0612
+        cms.GetValueFromServerWithValues(5, 6);
         cms.SetOptionID(12);
         cms.SetFieldID(100);
         cms.ShowBanner(1);
@@ -107,7 +109,7 @@ public class PhoneSideTests : GameTest
         cms.ShowZenvirixCMSInterstial(4);
 #pragma warning restore CS0612
         Run("send ZenvirixCMS VideoADAlert Ready", "send ZenvirixCMS InterstitialStatus Ready#7");
-        foreach (string call in new[] { "showBanner()", "isVideoReady(2)", "IsInterstitialReady(3)", "getValueFromServer(12, 100)", "ShowZenvirixCMSInterstitial(4)" })
+        foreach (string call in new[] { "showBanner()", "isVideoReady(2)", "IsInterstitialReady(3)", "getValueFromServer(5, 6)", "getValueFromServer(12, 100)", "ShowZenvirixCMSInterstitial(4)" })
             Assert.Contains("[phone] " + call, Log);
         Assert.Contains("VIDEO IS READY", Log);
         Assert.Contains("Interstitial sa ID-jem: 7 je dostupan", Log);

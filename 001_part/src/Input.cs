@@ -30,7 +30,7 @@ public class Input : MonoBehaviour {
 
 		if (overRideNeeded) {
 			touchCount = 0;
-			touches = null;
+			touches = new Touch[0];
 			mousePosition = outsite;
 		} else {
 			touchCount = UnityEngine.Input.touchCount;
@@ -39,9 +39,10 @@ public class Input : MonoBehaviour {
 	}
 
 	public static void TurnOffUserInteraction () {
-		last = EventSystem.current;
+		if (!overRideNeeded)
+			last = EventSystem.current;
 		if (last)
-			EventSystem.current.enabled = false;
+			last.enabled = false;
 		overRideNeeded = true;
 	}
 

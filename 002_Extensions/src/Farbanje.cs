@@ -111,6 +111,11 @@ public class Farbanje : MonoBehaviour
 
     public void ResetTexture()
     {
+        for (int i = 0; i < listTexture.Count; i++)
+        {
+            Destroy(listTexture[i]);
+            Destroy(listTextureMaskaSljokice[i]);
+        }
         listTexture.Clear();
         listTextureMaskaSljokice.Clear();
         for (int i = 0; i < 5; i++)
@@ -122,6 +127,7 @@ public class Farbanje : MonoBehaviour
             Parser.getSakaObject(i + 1).GetComponent<NokatBase>().SetTexMaskaSljokice(listTextureMaskaSljokice[i]);
 
         }
+        SetNokatZaFrabanje(Parser.lastPrstPresed - 1);
     }
     // postavlja nokat na kome se farba, prosledjuje mu se indeks prsta u nizu
     public void SetNokatZaFrabanje(int index)
@@ -132,6 +138,7 @@ public class Farbanje : MonoBehaviour
         arrayFarbeMaskaSljokice = null;
         UcitajFarbu();
         UcitajCetkicu();
+        Destroy(teksturaFarbeOld);
         teksturaFarbeOld = new Texture2D(teksturaFarbe.width, teksturaFarbe.height);
         teksturaFarbeOld.SetPixels32(teksturaFarbe.GetPixels32());
         teksturaFarbeOld.Apply(false);
@@ -651,7 +658,7 @@ public class Farbanje : MonoBehaviour
                             {
                                 if (piksel.r < .95f || piksel.g < .95f || piksel.b < .95f)
                                 {
-                                    piksel = new Color(piksel.r * bojaAlfe.r, piksel.g * bojaAlfe.g, piksel.b * bojaAlfe.b, piksel.a);
+                                    piksel = new Color(piksel.r * bojaAlfe.r / 255f, piksel.g * bojaAlfe.g / 255f, piksel.b * bojaAlfe.b / 255f, piksel.a);
                                 }
                             }
                             arrayCetkice[index] = piksel;

@@ -81,7 +81,7 @@ public class GiftLogic : MonoBehaviour
             dicNotifikacijeID.Add("novaDreska", 1112331);
             dicNotifikacijeID.Add("nextOnSale", 1112332);
 
-            dicNotifikacijeID.Add("dailyRewards", 1112332);
+            dicNotifikacijeID.Add("dailyRewards", 1112333);
         }
         if (dicNotifikacijeID.ContainsKey(text))
             return dicNotifikacijeID[text];

@@ -353,7 +353,8 @@ public class LanguageManager : MonoBehaviour
     /// <summary>
     /// For each code in allLanguages, deletes Language_&lt;code&gt;.xml under the data path's
     /// Languages folder and writes it anew. The new file uses the "usa" keys in order, with values
-    /// taken by position from that language's own resource.
+    /// taken by position from that language's own resource; an entry that it lacks keeps the
+    /// "usa" value.
     /// </summary>
     public void CopyXmlKeysFromUsaToOtherLang()
     {
@@ -389,7 +390,7 @@ public class LanguageManager : MonoBehaviour
             {
                 // Value i comes from the current language's list, so a key gets the right value
                 // only when that file lists its entries in the same order as "usa".
-                xeElement.Add(new XElement(_keys[i],values[i]));
+                xeElement.Add(new XElement(_keys[i], i < values.Count ? values[i] : _values[i]));
             }
             xeElement.Save(loadPath);
         }

@@ -108,11 +108,13 @@ public class LazyLoadManager : MonoBehaviour, IPointerUpHandler, IPointerDownHan
             scrollViewMin = (scrollR.content.rect.width - rectTransform.rect.width) * scrollR.horizontalNormalizedPosition;
         }
         float scrollViewMax = scrollViewMin + rectTransform.rect.width;
+        if (transform.GetChild(0).GetChild(0).childCount == 0)
+            return;
 
         float itemWidth = transform.GetComponent<ScrollRect>().transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<RectTransform>().rect.width;
 
-        float childMin = 0;
-        float childMax = itemWidth + spacing;
+        float childMin = -(itemWidth + spacing);
+        float childMax = -spacing;
         foreach (Transform child in transform.GetComponent<ScrollRect>().transform.GetChild(0).GetChild(0).transform)
         {
             if (child.gameObject.activeSelf)
@@ -169,7 +171,7 @@ public class LazyLoadManager : MonoBehaviour, IPointerUpHandler, IPointerDownHan
             texture = new Texture2D(256, 256);
             www.LoadImageIntoTexture(texture);
             www.Dispose();
-            if (texture != null)
+            if (imageObj != null)
             {
                 Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
                 imageObj.GetComponent<Image>().enabled = true;
@@ -195,6 +197,12 @@ public class LazyLoadManager : MonoBehaviour, IPointerUpHandler, IPointerDownHan
             currentTime += Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
+    }
+
+    void OnDestroy()
+    {
+        if (startedLoading)
+            Destroy(texture);
     }
 
     public void LoadImage()

@@ -949,7 +949,7 @@ public class MenuManager : MonoBehaviour {
             string comment = listOfCommentsForAlert[listOfCommentsForAlert.Count - 1];
             listOfMessagesForAlert.RemoveAt(listOfMessagesForAlert.Count - 1);
             listOfCommentsForAlert.RemoveAt(listOfCommentsForAlert.Count - 1);
-            textOfAlert.text = string.Empty;
+            textOfAlert.text = LanguageManager.messages[id] + comment;
             alertAnim.SetBool("Open", true);
            
             StartCoroutine(CloseAlertAfterSec(2f));
@@ -976,7 +976,7 @@ public class MenuManager : MonoBehaviour {
     public void ShowAlertWithMessageAndComment(int idOfMessage, string comment)
     {
         Debug.Log(comment);
-        if (!listOfCommentsForAlert.Contains(comment) && !listOfMessagesForAlert.Contains(idOfMessage))
+        if (!listOfCommentsForAlert.Contains(comment) || !listOfMessagesForAlert.Contains(idOfMessage))
         {
             listOfMessagesForAlert.Add(idOfMessage);
             listOfCommentsForAlert.Add(comment);

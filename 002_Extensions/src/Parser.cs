@@ -940,7 +940,14 @@ public class Parser
                     g = float.Parse(CIRKON.Attribute("green2").Value, CultureInfo.InvariantCulture);
                     b = float.Parse(CIRKON.Attribute("blue2").Value, CultureInfo.InvariantCulture);
                     a = float.Parse(CIRKON.Attribute("alpha2").Value, CultureInfo.InvariantCulture);
-                    cirkonItem.refractionColor = new Color(r / 255.0f, g / 255.0f, b / 255.0f, a);
+                    if (r < 2)
+                    {
+                        cirkonItem.refractionColor = new Color(r, g, b, a);
+                    }
+                    else
+                    {
+                        cirkonItem.refractionColor = new Color(r / 255.0f, g / 255.0f, b / 255.0f, a);
+                    }
                     tempJewel.listCirkon.Add(cirkonItem);
                 }
 

@@ -44,6 +44,7 @@ public class PopUpManager : MonoBehaviour {
 
     public void ShowMessageChangeNail()
     {
+        StopAllCoroutines();
         idOfMessage = 0;
         ok.SetActive(true);
         cancel.SetActive(true);
@@ -81,6 +82,7 @@ public class PopUpManager : MonoBehaviour {
 
     public void LogInFinsihed()
     {
+        StopAllCoroutines();
         idOfMessage = 4;
         ok.SetActive(true);
         cancel.SetActive(false);
@@ -94,6 +96,7 @@ public class PopUpManager : MonoBehaviour {
 
     public void ImagePosted()
     {
+        StopAllCoroutines();
         idOfMessage = 6;
         ok.SetActive(true);
         cancel.SetActive(false);
@@ -107,6 +110,7 @@ public class PopUpManager : MonoBehaviour {
     public void SaveBeforeFinish()
     {
         if (AdManager.instance != null) AdManager.instance.GameEnd();
+        StopAllCoroutines();
         idOfMessage = 2;
         ok.SetActive(true);
         cancel.SetActive(true);

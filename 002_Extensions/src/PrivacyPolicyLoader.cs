@@ -24,7 +24,8 @@ public class PrivacyPolicyLoader : MonoBehaviour {
     {
         if (instance != null)
             Destroy(gameObject);
-        instance = this;
+        else
+            instance = this;
     }
 
     // Use this for initialization

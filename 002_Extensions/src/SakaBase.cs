@@ -159,6 +159,7 @@ public class SakaBase : MonoBehaviour {
 
         byte[] bytes = texture.EncodeToPNG();
         File.WriteAllBytes(Parser.GetDataPath() + "/thumbScreenShoot" + Parser.saveIndex.ToString() + ".png", bytes);
+        Destroy(texture);
 
         Debug.Log("CaptureScreenshot : " + Parser.GetDataPath() + "/thumbScreenShoot" + Parser.saveIndex.ToString() + ".png");
 

@@ -44,6 +44,7 @@ public class ScrollItem : MonoBehaviour
         currentRing = null;
         currentPattern = null;
         currentSticker = null;
+        currentCirkon = null;
     }
 
     public void SetSaveItem(SaveItem item)

@@ -139,7 +139,7 @@ public class StikerManager : MonoBehaviour
         GameObject Cirkon = (GameObject)GameObject.Instantiate(cirkon, startPosition, cirkon.transform.rotation);
         Cirkon.transform.parent = currentNail.Find("CirkonHolder").transform;
         Cirkon.transform.localPosition = startPosition;
-        Cirkon.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        Cirkon.transform.localRotation = Quaternion.identity;
         Cirkon.GetComponent<Cirkon>().SetCirkon(data.GetCopy());
         gameObject.GetComponent<Stikerovanje>().ShowStikerCommandHolder(Cirkon);
         int layerMask = 1 << 9;

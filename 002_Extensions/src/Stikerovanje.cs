@@ -47,6 +47,10 @@ public class Stikerovanje: MonoBehaviour {
                     }
 
                 }
+                else if (Input.GetMouseButtonDown(0))
+                {
+                    prethodnaPozicija = Input.mousePosition;
+                }
                 else if ((Input.GetMouseButton(0)))
                 {
                 // Movement counts only once the pointer is more than Screen.width / 200 pixels
