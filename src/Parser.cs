@@ -53,16 +53,16 @@ public class Parser
 
     public static string GetDataPath(bool fromResources)
     {
-        string datePath = string.Empty;
+        string dataPath = string.Empty;
         if (fromResources)
         {
-            datePath = Path.Combine(Application.dataPath, "Resources");
+            dataPath = Path.Combine(Application.dataPath, "Resources");
         }
         else
         {
-            datePath = Application.persistentDataPath;
+            dataPath = Application.persistentDataPath;
         }
-        return datePath;
+        return dataPath;
     }
 
     public static XElement GetRootXElementFromFile(string nameOfFIle, bool fromResources, bool otherFolder)

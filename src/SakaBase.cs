@@ -100,25 +100,25 @@ public class SakaBase : MonoBehaviour {
 
     public void LoadDesign(SaveItem save)
     {
-        string pathIsermani = string.Empty;
+        string path = string.Empty;
         Debug.Log("LoadDesign : " + save.indexName.ToString());
         string result;
         if (save.indexName == 0 || save.indexName == 1)
         {
-            var stanaText = Resources.Load("XML/SakaSave" + save.indexName) as TextAsset;
-            result = stanaText.ToString();
+            var asset = Resources.Load("XML/SakaSave" + save.indexName) as TextAsset;
+            result = asset.ToString();
         }
         else
         {
-            pathIsermani = Path.Combine(Parser.GetDataPath(), "Save/XML/SakaSave" + save.indexName + ".xml");
-            using (StreamReader sr = new StreamReader(pathIsermani))
+            path = Path.Combine(Parser.GetDataPath(), "Save/XML/SakaSave" + save.indexName + ".xml");
+            using (StreamReader sr = new StreamReader(path))
             {
                 result = sr.ReadToEnd();
             }
         }
 
         Debug.Log("result: " + result);
-        Debug.Log("path: " + pathIsermani);
+        Debug.Log("path: " + path);
         SakaItem loadedItem = Parser.ReadXMLsakaDesign(result);
 
         if (loadedItem != null)

@@ -169,11 +169,11 @@ public class ScrollItem : MonoBehaviour
 
         // Resources.Load looks under a Resources/Material folder and returns null when no asset
         // has that name.
-        var mde = (Material)Resources.Load("Material/" + currentRing.materialDragulj0);
-        var kpv = (Material)Resources.Load("Material/" + currentRing.materialDragulj1);
-        var srd = (Material)Resources.Load("Material/" + currentRing.materialDragulj2);
+        var m0 = (Material)Resources.Load("Material/" + currentRing.materialDragulj0);
+        var m1 = (Material)Resources.Load("Material/" + currentRing.materialDragulj1);
+        var m2 = (Material)Resources.Load("Material/" + currentRing.materialDragulj2);
 
-        var materialsAll = new Material[3] { mde, kpv, srd};
+        var materialsAll = new Material[3] { m0, m1, m2};
 
         // The ring mesh is borrowed from the child of ringsMesh that the item names, so every mesh
         // name must match a child there.
