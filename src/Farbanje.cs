@@ -82,8 +82,8 @@ public class Farbanje : MonoBehaviour
 
         for (int i = 0; i < 5; i++)
         {
-            listTexture.Add ( (Texture2D)Instantiate(teksturaFarbe) );
-            listTextureMaskaSljokice.Add((Texture2D)Instantiate(teksturaFarbeMaskaSljokice));
+            listTexture.Add(Instantiate(teksturaFarbe));
+            listTextureMaskaSljokice.Add(Instantiate(teksturaFarbeMaskaSljokice));
 
           
             Parser.getSakaObject(i + 1).GetComponent<NokatBase>().SetTexCrtanje(listTexture[i]);
@@ -91,8 +91,8 @@ public class Farbanje : MonoBehaviour
 
         }
 
-        teksturaFarbeClear  = (Texture2D)Instantiate(teksturaFarbe);
-        teksturaFarbeClearMaskaSljokice = (Texture2D)Instantiate(teksturaFarbeMaskaSljokice);
+        teksturaFarbeClear  = Instantiate(teksturaFarbe);
+        teksturaFarbeClearMaskaSljokice = Instantiate(teksturaFarbeMaskaSljokice);
         poludimenzijaMax = poludimenzija;
     }
 
@@ -120,8 +120,8 @@ public class Farbanje : MonoBehaviour
         listTextureMaskaSljokice.Clear();
         for (int i = 0; i < 5; i++)
         {
-            listTexture.Add((Texture2D)Instantiate(teksturaFarbeClear));
-            listTextureMaskaSljokice.Add((Texture2D)Instantiate(teksturaFarbeClearMaskaSljokice));
+            listTexture.Add(Instantiate(teksturaFarbeClear));
+            listTextureMaskaSljokice.Add(Instantiate(teksturaFarbeClearMaskaSljokice));
 
             Parser.getSakaObject(i + 1).GetComponent<NokatBase>().SetTexCrtanje(listTexture[i]);
             Parser.getSakaObject(i + 1).GetComponent<NokatBase>().SetTexMaskaSljokice(listTextureMaskaSljokice[i]);
@@ -161,8 +161,8 @@ public class Farbanje : MonoBehaviour
         
         if (from < listTexture.Count && from >= 0 && to < listTexture.Count && to >= 0)
         {
-            listTexture[to] = (Texture2D)Instantiate(listTexture[from]);
-            listTextureMaskaSljokice[to] = (Texture2D)Instantiate(listTextureMaskaSljokice[from]);
+            listTexture[to] = Instantiate(listTexture[from]);
+            listTextureMaskaSljokice[to] = Instantiate(listTextureMaskaSljokice[from]);
         }
     }
 
@@ -249,7 +249,7 @@ public class Farbanje : MonoBehaviour
             listUndo.RemoveAt(0);
         }
       
-        Texture2D undoTexture = (Texture2D)Instantiate(teksturaFarbe);
+        Texture2D undoTexture = Instantiate(teksturaFarbe);
         listUndo.Add(undoTexture);
 
 
@@ -260,7 +260,7 @@ public class Farbanje : MonoBehaviour
             listUndoMaskaSljokice.RemoveAt(0);
         }
 
-        undoTexture = (Texture2D)Instantiate(teksturaFarbeMaskaSljokice);
+        undoTexture = Instantiate(teksturaFarbeMaskaSljokice);
         listUndoMaskaSljokice.Add(undoTexture);
     }
 
@@ -817,7 +817,7 @@ public class Farbanje : MonoBehaviour
     {
         //zamenjuje se textura iz kamera rendera sa jos jednom istom, rendrelje iz koje se cita se promeni, ponovo se to isto zameni
         if (teksturaSaBojenjem) {
-            Texture2D tempTeksturaFarbe = (Texture2D)Instantiate(teksturaFarbe);
+            Texture2D tempTeksturaFarbe = Instantiate(teksturaFarbe);
             yield return null;
             arrayFarbe = null;
             arrayFarbe = tempTeksturaFarbe.GetPixels32();

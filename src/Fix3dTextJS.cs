@@ -26,7 +26,7 @@ public class Fix3dTextJS : MonoBehaviour
     }
     public virtual void Start()
     {
-        ((TextMesh)gameObject.GetComponent(typeof(TextMesh))).text = ArabicFixer.Fix(text, tashkeel, hinduNumbers);
+        gameObject.GetComponent<TextMesh>().text = ArabicFixer.Fix(text, tashkeel, hinduNumbers);
     }
 
     public virtual void Update()

@@ -28,7 +28,7 @@ public class LazyLoadVerticalManager : MonoBehaviour, IPointerUpHandler, IPointe
     {
         if (transform.GetComponent<ScrollRect>() != null)
         {
-            numOfColumns = (transform.GetChild(0).GetChild(0).GetComponent(typeof(GridLayoutGroup)) as GridLayoutGroup).constraintCount;
+            numOfColumns = transform.GetChild(0).GetChild(0).GetComponent<GridLayoutGroup>().constraintCount;
             scrollR = transform.GetComponent<ScrollRect>();
             GetSpaceing();
             rectTransform = scrollR.transform as RectTransform;

@@ -227,7 +227,7 @@ public class Parser
         if (dicFieldOfView == null)
         {
             dicFieldOfView = new Dictionary<string, float>();
-            float ratio = (float)Screen.height / (float)Screen.width;
+            float ratio = (float)Screen.height / Screen.width;
             float addNumberByRatio = 0;
             if (ratio > 0.7f)
             {
@@ -318,7 +318,7 @@ public class Parser
         if (listInterfaceChangePlace == null)
         {
             listInterfaceChangePlace = new List<Vector3>();
-            if ((float)Screen.height / (float)Screen.width > 0.66f)
+            if ((float)Screen.height / Screen.width > 0.66f)
             {
                 listInterfaceChangePlace.Add(new Vector3(-161.6667f, 6.279693f, 23.3724f));
                 listInterfaceChangePlace.Add(new Vector3(-161.2549f, 4.941108f, 23.3724f));
@@ -569,7 +569,7 @@ public class Parser
             lakMaterial = Resources.Load("Material/lorealpoklopac_glitter") as Material;
         }
         SC.farbanjeManager.ChangeMeshBocica(lakoviItem, material, null, lakMaterial);
-        SC.farbanjeManager.ChangeColor((Color32)lakoviItem.mainColor, lakoviItem.type);
+        SC.farbanjeManager.ChangeColor(lakoviItem.mainColor, lakoviItem.type);
         firstColor = lakoviItem.mainColor;
         //-------------
 

@@ -41,7 +41,7 @@ public class StikerManager : MonoBehaviour
     /// </summary>
     public void AddSticker(Stiker stikerGO)
     {
-        GameObject Stiker = (GameObject)GameObject.Instantiate(stiker, startPosition, stiker.transform.rotation);
+        GameObject Stiker = GameObject.Instantiate(stiker, startPosition, stiker.transform.rotation);
         Stiker.name = "Stiker";
         Stiker.transform.parent = currentNail.Find("StikerHolder").transform;
         // Assigning transform.parent keeps the world position from Instantiate, so the local
@@ -78,7 +78,7 @@ public class StikerManager : MonoBehaviour
     /// </summary>
     public void AddSticker(StikerItem data)
     {
-        GameObject Stiker = (GameObject)GameObject.Instantiate(stiker, startPosition, stiker.transform.rotation);
+        GameObject Stiker = GameObject.Instantiate(stiker, startPosition, stiker.transform.rotation);
         Stiker.name = "Stiker";
         Stiker.transform.parent = currentNail.Find("StikerHolder").transform;
         Stiker.transform.localPosition = new Vector3(startPosition.x, startPosition.y, startPosition.z - 0.1f);
@@ -100,7 +100,7 @@ public class StikerManager : MonoBehaviour
     /// </summary>
     public void AddSticker(StikerItem data, Transform nailObject)
     {
-        GameObject Stiker = (GameObject)GameObject.Instantiate(stiker, startPosition, stiker.transform.rotation);
+        GameObject Stiker = GameObject.Instantiate(stiker, startPosition, stiker.transform.rotation);
         Stiker.name = "Stiker";
         Stiker.transform.parent = nailObject.Find("StikerHolder").transform;
         Stiker.GetComponent<Stiker>().SetStikerXML(data.GetCopy());
@@ -114,7 +114,7 @@ public class StikerManager : MonoBehaviour
     /// </summary>
     public void AddCirkon(Cirkon cirkonGO)
     {
-        GameObject Cirkon = (GameObject)GameObject.Instantiate(cirkon, startPosition, cirkon.transform.rotation);
+        GameObject Cirkon = GameObject.Instantiate(cirkon, startPosition, cirkon.transform.rotation);
         Cirkon.transform.parent = currentNail.Find("CirkonHolder").transform;
         Cirkon.transform.localPosition = startPosition;
         Cirkon.transform.localRotation= new Quaternion(0,0,0,0);
@@ -136,7 +136,7 @@ public class StikerManager : MonoBehaviour
 
     public void AddCirkon(CirkonItem data)
     {
-        GameObject Cirkon = (GameObject)GameObject.Instantiate(cirkon, startPosition, cirkon.transform.rotation);
+        GameObject Cirkon = GameObject.Instantiate(cirkon, startPosition, cirkon.transform.rotation);
         Cirkon.transform.parent = currentNail.Find("CirkonHolder").transform;
         Cirkon.transform.localPosition = startPosition;
         Cirkon.transform.localRotation = Quaternion.identity;
@@ -157,7 +157,7 @@ public class StikerManager : MonoBehaviour
     /// </summary>
     public void AddCirkon(CirkonItem data, Transform nailObject)
     {
-        GameObject Cirkon = (GameObject)GameObject.Instantiate(cirkon, startPosition, cirkon.transform.rotation);
+        GameObject Cirkon = GameObject.Instantiate(cirkon, startPosition, cirkon.transform.rotation);
         Cirkon.transform.parent = nailObject.Find("CirkonHolder").transform;
         Cirkon.GetComponent<Cirkon>().SetCirkonXML(data.GetCopy());
         Cirkon.GetComponent<LastRotation>().lastRotationPosZ = Cirkon.transform.eulerAngles.z;
