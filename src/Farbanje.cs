@@ -48,8 +48,8 @@ public class Farbanje : MonoBehaviour
     Renderer rendererPogodak;
     MeshCollider colliderPogodak;
     Point texPozicija;
-    Vector3 prethodnaPozicija = new Vector3(0,0,0);
-    Vector3 lastDirection = new Vector3 (0,0,0);
+    Vector3 prethodnaPozicija = Vector3.zero;
+    Vector3 lastDirection = Vector3.zero;
     int brX, brY, brInd;
     int recAlfa;
     float lastDistance = 0;

@@ -12,7 +12,7 @@ public class Jewelovanje : MonoBehaviour
     public Camera kamera;
     private RaycastHit pogodak;
     private GameObject jewel;
-    private Vector3 prethodnaPozicija = new Vector3(0.0f, 0.0f, 0.0f);
+    private Vector3 prethodnaPozicija = Vector3.zero;
 
     void Start()
     {
@@ -37,7 +37,7 @@ public class Jewelovanje : MonoBehaviour
     {
         // The mask limits the ray to the layers its bits select, so colliders on other layers are
         // ignored.
-        int layerMask = 65536;
+        int layerMask = 1 << 16;
         if (!Physics.Raycast(this.kamera.ScreenPointToRay(rayVector), out this.pogodak, 500f, layerMask))
             return null;
         else

@@ -170,7 +170,6 @@ public class LanguageManager : MonoBehaviour
     {
 		try
         {
-			string path =Path.Combine(Parser.GetDataPath (true), LanguageManager.path);
 			stringsForTranslation.Clear();
 			messages.Clear();
             TextAsset asset = (TextAsset)Resources.Load(LanguageManager.path + lang);
@@ -316,7 +315,6 @@ public class LanguageManager : MonoBehaviour
         // reshaping and no special handling of message keys.
         try
         {
-            string path = Path.Combine(Parser.GetDataPath(true), LanguageManager.path);
             stringsForTranslation.Clear();
             messages.Clear();
             keys = new List<string>();
@@ -332,8 +330,7 @@ public class LanguageManager : MonoBehaviour
                 {
                     string key = xmlReader.Name;
                     xmlReader.Read();
-                    string value = string.Empty;
-                    value = xmlReader.Value;
+                    string value = xmlReader.Value;
 
                     values.Add(value);
                     keys.Add(key);

@@ -93,7 +93,7 @@ public class LazyLoadManager : MonoBehaviour, IPointerUpHandler, IPointerDownHan
 
             if (texture != null)
             {
-                Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+                Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                 imageObj.GetComponent<Image>().enabled = true;
                 imageObj.GetComponent<Image>().sprite = newSprite;
             }
@@ -173,7 +173,7 @@ public class LazyLoadManager : MonoBehaviour, IPointerUpHandler, IPointerDownHan
             www.Dispose();
             if (imageObj != null)
             {
-                Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+                Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                 imageObj.GetComponent<Image>().enabled = true;
                 imageObj.GetComponent<Image>().sprite = newSprite;
             }

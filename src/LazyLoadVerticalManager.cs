@@ -98,7 +98,7 @@ public class LazyLoadVerticalManager : MonoBehaviour, IPointerUpHandler, IPointe
 
         if (texture != null)
         {
-            Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+            Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             imageObj.GetComponent<Image>().enabled = true;
             imageObj.GetComponent<Image>().sprite = newSprite;
         }
@@ -183,7 +183,7 @@ public class LazyLoadVerticalManager : MonoBehaviour, IPointerUpHandler, IPointe
 
         if (texture != null)
         {
-            Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+            Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             imageObj.GetComponent<Image>().enabled = true;
             imageObj.GetComponent<Image>().sprite = newSprite;
         }

@@ -15,7 +15,7 @@ public class Menu : MonoBehaviour {
         cancvasGroup = GetComponent<CanvasGroup>();
 
         RectTransform rect = GetComponent<RectTransform>();
-        rect.offsetMin = rect.offsetMax = new Vector2(0, 0);
+        rect.offsetMin = rect.offsetMax = Vector2.zero;
     }
 
     public void ResetObject()

@@ -1066,7 +1066,6 @@ public class MenuManager : MonoBehaviour {
     public void SetRingToFinger(int fingerId)
     {
         ShowHolderJewelComand(false);
-        GameObject tmpObj = GameObject.Find("RingInstanca_" + fingerId).gameObject;
         GameObject.Find("RingInstanca_" + fingerId).GetComponent<Jewel>().SetJewel(GameObject.Find("RingInterface_"+ Parser.lastCirkonPresed).GetComponent<Jewel>().dataItem);
     }
 

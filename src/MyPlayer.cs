@@ -46,8 +46,7 @@ public static class MyPlayer {
         Parser.SetFreeItems();
 
 
-        GameObject go;
-        go = GameObject.Find("Money");
+        GameObject go = GameObject.Find("Money");
         if (go != null) {
             go.transform.localPosition = new Vector3(go.transform.localPosition.x, 10f, go.transform.localPosition.z);
         }

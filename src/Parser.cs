@@ -299,8 +299,7 @@ public class Parser
                 lastPrstPresed = index;
                 isZoomOut = false;
             }
-            Vector3 temp = new Vector3(listCameraMove[index].x, listCameraMove[index].y, listCameraMove[index].z);
-            return temp;
+            return listCameraMove[index];
 
         }
         else
@@ -338,8 +337,7 @@ public class Parser
         if (index >= 0 && index < listInterfaceChangePlace.Count)
         {
             lastCirkonPresed = index;
-            Vector3 temp = new Vector3(listInterfaceChangePlace[index].x, listInterfaceChangePlace[index].y, listInterfaceChangePlace[index].z);
-            return temp;
+            return listInterfaceChangePlace[index];
 
         }
         else
@@ -550,9 +548,6 @@ public class Parser
 
     public static void SetFirstItemsFromDictionary()
     {
-        Color firstColor = new Color(0, 0, 0, 1);
-
-
         //LAKOVI
         List<object> lakoviShop = GetCategoryShop("LAKOVI");
 
@@ -570,7 +565,6 @@ public class Parser
         }
         SC.farbanjeManager.ChangeMeshBocica(lakoviItem, material, null, lakMaterial);
         SC.farbanjeManager.ChangeColor(lakoviItem.mainColor, lakoviItem.type);
-        firstColor = lakoviItem.mainColor;
         //-------------
 
         List<object> cirkoniShop = GetCategoryShop("CIRKONI");

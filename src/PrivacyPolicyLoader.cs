@@ -48,7 +48,6 @@ public class PrivacyPolicyLoader : MonoBehaviour {
         TextAsset asset = rr.asset as TextAsset;
         XElement root = XElement.Parse(asset.ToString());
 
-        var resources = root.Element("resources");
         var strings = root.Elements("string");
         foreach(var e in strings)
         {

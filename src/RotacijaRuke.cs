@@ -3,7 +3,7 @@ using UnityEngine;
 public class RotacijaRuke : MonoBehaviour {
 
 	public Camera mainCamera;
-	Vector3 prethodnaPozicija = new Vector3(0, 0, 0);
+	Vector3 prethodnaPozicija = Vector3.zero;
 	GameObject clickedItem;
 	GameObject releasedItem;
 	bool isRotating = false;
@@ -57,7 +57,7 @@ public class RotacijaRuke : MonoBehaviour {
 	{
         speed *= 1f;
         float rotationXRatio = Quaternion.Euler(0, 90, 0).y;
-        gameObject.transform.Rotate(new Vector3(0, 1f, 0), speed * rotationXRatio*0.75f, Space.Self);
+        gameObject.transform.Rotate(Vector3.up, speed * rotationXRatio*0.75f, Space.Self);
     }
 
     GameObject RaycastFunction(Vector3 vector)

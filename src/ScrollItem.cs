@@ -94,9 +94,7 @@ public class ScrollItem : MonoBehaviour
     /// </summary>
     public void DeleteSavedDesign()
     {
-        var path = String.Empty;
-
-        path = Application.persistentDataPath + "/thumbScreenShoot" + currentSaveItem.indexName.ToString() + ".png";
+        var path = Application.persistentDataPath + "/thumbScreenShoot" + currentSaveItem.indexName.ToString() + ".png";
 
         if (File.Exists(path))
         {

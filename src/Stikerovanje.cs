@@ -11,7 +11,7 @@ public class Stikerovanje: MonoBehaviour {
 
     public static bool isInStikerovanjeMode = false;
 
-    private Vector3 prethodnaPozicija = new Vector3(0, 0, 0);
+    private Vector3 prethodnaPozicija = Vector3.zero;
     public Camera kamera;
     private RaycastHit pogodak;
     private GameObject stiker;
@@ -144,7 +144,7 @@ public class Stikerovanje: MonoBehaviour {
     {
         speed *= 5;
         float eulerY = (Quaternion.Euler(0, -90, 0)).y;
-        stiker.transform.Rotate(new Vector3(0,0,1), speed * eulerY * 0.75f, Space.Self);
+        stiker.transform.Rotate(Vector3.forward, speed * eulerY * 0.75f, Space.Self);
         lastRotationPosZ = stiker.transform.eulerAngles.z;
         stiker.GetComponent<LastRotation>().lastRotationPosZ = lastRotationPosZ;
        
