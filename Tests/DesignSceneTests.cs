@@ -8,7 +8,7 @@ using Xunit;
 public class DesignSceneTests : GameTest
 {
     [Fact]
-    public void J6_NewGameOpensTheDesignWithShapeNew1Skin0AndCleanNails()
+    public void NewGameOpensTheDesignWithShapeNew1Skin0AndCleanNails()
     {
         NewDesign();
         Assert.Equal("Main scene", SceneManager.GetActiveScene().name);
@@ -23,7 +23,7 @@ public class DesignSceneTests : GameTest
     }
 
     [Fact]
-    public void J13_StartFillsTheButtonsWithTheFirstShopItemsAndEachNailGetsItsOwnTextures()
+    public void StartFillsTheButtonsWithTheFirstShopItemsAndEachNailGetsItsOwnTextures()
     {
         NewDesign();
         var polish = (LakItem)Parser.GetCategoryShop("LAKOVI")[0];
@@ -41,7 +41,7 @@ public class DesignSceneTests : GameTest
     }
 
     [Fact]
-    public void J14_SkinColourAndALockedShapeThatChangesAfterTheReward()
+    public void SkinColourAndALockedShapeThatChangesAfterTheReward()
     {
         NewDesign();
         Run("call MenuManager.SetSkinColor 3");
@@ -59,7 +59,7 @@ public class DesignSceneTests : GameTest
     }
 
     [Fact]
-    public void J14_WithStickersOnThePopUpAsksAndOkClearsThemAndChanges()
+    public void WithStickersOnThePopUpAsksAndOkClearsThemAndChanges()
     {
         NewDesign();
         Run("call MenuManager.ShowColoringPanel", "call MenuManager.SelectCategory STICKERS",
@@ -74,7 +74,7 @@ public class DesignSceneTests : GameTest
     }
 
     [Fact]
-    public void J15_ZoomMovesTheCameraSetsTheCurrentNailAndSwapsTheButtons()
+    public void ZoomMovesTheCameraSetsTheCurrentNailAndSwapsTheButtons()
     {
         NewDesign();
         Run("call MenuManager.ZoomIn");
@@ -91,7 +91,7 @@ public class DesignSceneTests : GameTest
     }
 
     [Fact]
-    public void J16_PaintingTheZoomedNailThenUndoResetAndResetAll()
+    public void PaintingTheZoomedNailThenUndoResetAndResetAll()
     {
         NewDesign();
         Run("call MenuManager.ShowColoringPanel");
@@ -168,7 +168,7 @@ public class DesignSceneTests : GameTest
     }
 
     [Fact]
-    public void J23_CopyGivesTheOtherFingerThePaintAndStickers()
+    public void CopyGivesTheOtherFingerThePaintAndStickers()
     {
         NewDesign();
         Run("call MenuManager.ShowColoringPanel");
@@ -185,7 +185,7 @@ public class DesignSceneTests : GameTest
     }
 
     [Fact]
-    public void J24_DraggingOnTheHandTurnsItAndResetRotateRestoresIt()
+    public void DraggingOnTheHandTurnsItAndResetRotateRestoresIt()
     {
         NewDesign();
         Run("down 1213 347", "drag 1400 347 10", "up");
@@ -195,7 +195,7 @@ public class DesignSceneTests : GameTest
     }
 
     [Fact]
-    public void J25_J4_SaveWritesTheFilesAndLoadsBackEqual()
+    public void SaveWritesTheFilesAndLoadsBackEqual()
     {
         NewDesign();
         Run("call MenuManager.SetSkinColor 2", "call MenuManager.ShowColoringPanel");
@@ -219,7 +219,7 @@ public class DesignSceneTests : GameTest
     }
 
     [Fact]
-    public void J4_AShippedDesignLoadsFromTheGameData()
+    public void AShippedDesignLoadsFromTheGameData()
     {
         Run("click MyDesignsBtn", "call ScrollItem.LoadSavedDesign on RefBtn(Clone)[0]", "wait 1.5");
         Assert.Equal("New3", SakaBase.sakaItem.noktiShape);

@@ -13,7 +13,7 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void J17_PolishesListFirstThreeFreeAndAFreeOneChangesBottleAndBrush()
+    public void PolishesListFirstThreeFreeAndAFreeOneChangesBottleAndBrush()
     {
         NewDesign();
         Run("call ScrollManager.RefreshPolishes");
@@ -34,7 +34,7 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void J18_PatternSetsTheButtonAndPaintsTheCurrentNailUndoably()
+    public void PatternSetsTheButtonAndPaintsTheCurrentNailUndoably()
     {
         Open("LAKOVI", "TopPattern_0", "RefreshPatterns");
         Run("click ITEM_2");
@@ -49,7 +49,7 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void J19_AStickerIsAddedSelectedMovedScaledRotatedCopiedAndRemoved()
+    public void AStickerIsAddedSelectedMovedScaledRotatedCopiedAndRemoved()
     {
         Open("STICKERS", "StikerInterface_1", "RefreshStickers");
         Run("click ITEM_2");
@@ -76,7 +76,7 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void J20_ARhinestoneIsAddedAndCopiedAsItsOwnItem()
+    public void ARhinestoneIsAddedAndCopiedAsItsOwnItem()
     {
         Open("CIRKONI", "Rhinestone_0", "RefreshRhinestones");
         Run("click ITEM_2");
@@ -155,7 +155,7 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void J21_ARingGoesOnTheChosenFingerIsSelectedAndRemoved()
+    public void ARingGoesOnTheChosenFingerIsSelectedAndRemoved()
     {
         Open("JEWELS", "RingInterface_0", "RefreshRings");
         Run("click ITEM_1", "call MenuManager.Place");
@@ -172,7 +172,7 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void J22_ALockedItemUnlocksThroughTheRewardStaysUnlockedAndApplies()
+    public void ALockedItemUnlocksThroughTheRewardStaysUnlockedAndApplies()
     {
         NewDesign();
         Run("call ScrollManager.RefreshPolishes", "click ITEM_4");

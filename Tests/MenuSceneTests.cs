@@ -9,7 +9,7 @@ using Xunit;
 public class MenuSceneTests : GameTest
 {
     [Fact]
-    public void J1_FirstStartCopiesStartSaveReadsShopShowsMenuAndMakesCmsOnce()
+    public void FirstStartCopiesStartSaveReadsShopShowsMenuAndMakesCmsOnce()
     {
         Assert.True(File.Exists(Path.Combine(Data, "Save/XML/SavedItems.xml")));
         Assert.True(Directory.Exists(Path.Combine(Data, "Save/Textures")));
@@ -42,7 +42,7 @@ public class MenuSceneTests : GameTest
     static Sprite Thumbnail(int i) => Find("Thumbnail[" + i + "]").GetComponent<Image>().sprite;
 
     [Fact]
-    public void J3_TheListShowsEverySaveAndLoadsThumbnailsAsTheyScrollIntoView()
+    public void TheListShowsEverySaveAndLoadsThumbnailsAsTheyScrollIntoView()
     {
         TenSaves();
         Run("click MyDesignsBtn", "frames 2");
@@ -59,7 +59,7 @@ public class MenuSceneTests : GameTest
     }
 
     [Fact]
-    public void J5_DeleteRemovesTheFilesAndTheEntryAndMissingFilesAreOnlyLogged()
+    public void DeleteRemovesTheFilesAndTheEntryAndMissingFilesAreOnlyLogged()
     {
         TenSaves();
         Directory.CreateDirectory(Path.Combine(Data, "Save/Textures"));
@@ -76,7 +76,7 @@ public class MenuSceneTests : GameTest
     }
 
     [Fact]
-    public void J7_ButtonsClickAndTheMuteStateSurvivesARestart()
+    public void ButtonsClickAndTheMuteStateSurvivesARestart()
     {
         AudioSource click = Find("SoundManager/Click").GetComponent<AudioSource>();
         Run("click RateBtn");
@@ -96,7 +96,7 @@ public class MenuSceneTests : GameTest
     }
 
     [Fact]
-    public void J8_ThePrivacyPanelComesFromTheDataAndOpensItsLinks()
+    public void ThePrivacyPanelComesFromTheDataAndOpensItsLinks()
     {
         CanvasGroup panel = Find("PrivacyPanel").GetComponent<CanvasGroup>();
         Assert.Equal(0, panel.alpha);
@@ -111,7 +111,7 @@ public class MenuSceneTests : GameTest
     }
 
     [Fact]
-    public void J9_MenusKeepTheirHistoryAndEscapeWalksItBack()
+    public void MenusKeepTheirHistoryAndEscapeWalksItBack()
     {
         Menu main = Find("MainMenu").GetComponent<Menu>(), load = Find("LoadMenu").GetComponent<Menu>();
         Run("call MenuManager.ShowMenu LoadMenu");
@@ -146,14 +146,14 @@ public class MenuSceneTests : GameTest
     }
 
     [Fact]
-    public void J10_RateOpensTheStorePage()
+    public void RateOpensTheStorePage()
     {
         Run("call MenuManager.RateApp");
         Assert.Contains("OpenURL " + GlobalVariables.rateUrlANDROID, Log);
     }
 
     [Fact]
-    public void J11_ResumeStoresTheGiftTimesOncePaysTheInstallBonusOnceAndNotifies()
+    public void ResumeStoresTheGiftTimesOncePaysTheInstallBonusOnceAndNotifies()
     {
         PlayerPrefs.SetInt("DownLoadInstall", 1);
         Run("pause", "resume");
@@ -171,7 +171,7 @@ public class MenuSceneTests : GameTest
     }
 
     [Fact]
-    public void J12_TheWalletStartsAt1000BuysOnlyWhatItCanPayAndPersists()
+    public void TheWalletStartsAt1000BuysOnlyWhatItCanPayAndPersists()
     {
         Assert.Equal(1000, MyPlayer.myMoney);
         Assert.Equal("guest", MyPlayer.myUser);
@@ -190,7 +190,7 @@ public class MenuSceneTests : GameTest
     }
 
     [Fact]
-    public void J27_PopUpsCloseThemselvesAndAlertsQueue()
+    public void PopUpsCloseThemselvesAndAlertsQueue()
     {
         Menu popUp = Find("PopUpMenu").GetComponent<Menu>();
         Run("call PopUpManager.LogInFinsihed");

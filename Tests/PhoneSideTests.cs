@@ -7,7 +7,7 @@ using Xunit;
 public class PhoneSideTests : GameTest
 {
     [Fact]
-    public void J26_PosesBackgroundsAndAPhotoSavedSharedAndCopiedToThePhone()
+    public void PosesBackgroundsAndAPhotoSavedSharedAndCopiedToThePhone()
     {
         NewDesign();
         Run("click PhotoBtn", "call MenuManager.SetPose Pose_3", "call MenuManager.SetPose Pose_3", "call MenuManager.SetBackground Background_2");
@@ -28,7 +28,7 @@ public class PhoneSideTests : GameTest
     }
 
     [Fact]
-    public void J28_TheCmsCallbacksFromThePhoneSide()
+    public void TheCmsCallbacksFromThePhoneSide()
     {
         Run("send ZenvirixCMS onCMSReady true", "send ZenvirixCMS BannerAlert Ready", "send ZenvirixCMS ValueFromServer 10#83#on",
             "send ZenvirixCMS NativeAdsResults a#b#c", "send ZenvirixCMS isActionLoadedResult NotReady#Reward",
@@ -70,7 +70,7 @@ public class PhoneSideTests : GameTest
     }
 
     [Fact]
-    public void J28_TurningUserInteractionOffDropsThePointerUntilItIsTurnedOn()
+    public void TurningUserInteractionOffDropsThePointerUntilItIsTurnedOn()
     {
         NewDesign();
         Run("call MenuManager.ShowColoringPanel", "send ZenvirixCMS TurnOffUserInteraction", "send ZenvirixCMS TurnOffUserInteraction");
@@ -85,7 +85,7 @@ public class PhoneSideTests : GameTest
     }
 
     [Fact]
-    public void J29_RequestsReachThePhoneSideAndItsAnswersComeBack()
+    public void RequestsReachThePhoneSideAndItsAnswersComeBack()
     {
         Run("call ZenvirixCMS.ShowBanner Banner", "call ZenvirixCMS.HideBanner", "call MenuManager.StartCmsAction Exit",
             "call MenuManager.LoadVideo", "call ZenvirixCMS.GetNativeID", "call ZenvirixCMS.GetValueFromServer opt val",
@@ -117,7 +117,7 @@ public class PhoneSideTests : GameTest
     }
 
     [Fact]
-    public void J29_TheBannerHidesWhileAListIsOpen()
+    public void TheBannerHidesWhileAListIsOpen()
     {
         NewDesign();
         Run("call MenuManager.ShowColoringPanel", "call ScrollManager.RefreshPolishes");
@@ -127,7 +127,7 @@ public class PhoneSideTests : GameTest
     }
 
     [Fact]
-    public void J34_TheIOSBindingsCallThePluginOnlyOnAnIPhone()
+    public void TheIOSBindingsCallThePluginOnlyOnAnIPhone()
     {
         ZenvirixCMSBinding.sendMessage("sig");
         ZenvirixFlurryBinding.sendMessage("sig");

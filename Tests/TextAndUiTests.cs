@@ -12,7 +12,7 @@ public class TextAndUiTests : GameTest
     static string Text(string name) => Find(name).GetComponent<Text>().text;
 
     [Fact]
-    public void J2_EverySceneIsTranslatedAndAFlagChangesTheLanguage()
+    public void EverySceneIsTranslatedAndAFlagChangesTheLanguage()
     {
         Assert.Equal("新设计", Text("_NewDesign"));
         Run("click fr");
@@ -24,7 +24,7 @@ public class TextAndUiTests : GameTest
     }
 
     [Fact]
-    public void J30_ArabicIsShapedInTheMenuAndByTheTextScripts()
+    public void ArabicIsShapedInTheMenuAndByTheTextScripts()
     {
         Run("click ar");
         Assert.Equal(ArabicFixer.Fix(XElement.Load(Path.Combine(Assets, "Resources/XML/Languages/Language_ar.xml")).Element("_NewDesign").Value, false, false), Text("_NewDesign"));
@@ -54,7 +54,7 @@ public class TextAndUiTests : GameTest
     TextBox NewTextBox() => new GameObject("Dialog", typeof(RectTransform), typeof(Text), typeof(TextBox)).GetComponent<TextBox>();
 
     [Fact]
-    public void J31_TheTextBoxTypesTheWrappedLineAndShowsItWhole()
+    public void TheTextBoxTypesTheWrappedLineAndShowsItWhole()
     {
         TextBox box = NewTextBox();
         Text text = box.GetComponent<Text>();
@@ -90,7 +90,7 @@ public class TextAndUiTests : GameTest
     }
 
     [Fact]
-    public void J32_FlippableMirrorsTheMeshAndRenderQueueIsSetOnBothMaterials()
+    public void FlippableMirrorsTheMeshAndRenderQueueIsSetOnBothMaterials()
     {
         GameObject g = new GameObject("Flag", typeof(RectTransform), typeof(Image), typeof(UIFlippable), typeof(MeshRenderer), typeof(SetRenderQueueScript));
         var rect = (RectTransform)g.transform;
@@ -111,7 +111,7 @@ public class TextAndUiTests : GameTest
     }
 
     [Fact]
-    public void J32_TheVerticalGridShowsTheRowsInViewAndLoadsTheirImages()
+    public void TheVerticalGridShowsTheRowsInViewAndLoadsTheirImages()
     {
         GameObject scroll = new GameObject("Grid", typeof(RectTransform), typeof(ScrollRect));
         ((RectTransform)scroll.transform).sizeDelta = new Vector2(330, 300);
@@ -143,7 +143,7 @@ public class TextAndUiTests : GameTest
     }
 
     [Fact]
-    public void J32_MenuEventsModeAnimationsAndListHandlersBlockingPaint()
+    public void MenuEventsModeAnimationsAndListHandlersBlockingPaint()
     {
         Menu load = Find("LoadMenu").GetComponent<Menu>();
         load.LockGUI();
@@ -175,7 +175,7 @@ public class TextAndUiTests : GameTest
     }
 
     [Fact]
-    public void J33_TheTranslationToolRewritesEveryLanguageWithTheUsaKeysInOrder()
+    public void TheTranslationToolRewritesEveryLanguageWithTheUsaKeysInOrder()
     {
         string assets = Path.Combine(Root, "assets");
         foreach (string file in Directory.GetFiles(Path.Combine(Assets, "Resources"), "*", SearchOption.AllDirectories))
