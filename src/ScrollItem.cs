@@ -64,7 +64,7 @@ public class ScrollItem : MonoBehaviour
         // DeleteSavedDesign removes it from.
         if(item.indexName == 0 || item.indexName==1)
         {
-            pathScreenshoot = Path.Combine("jar:file" + "://" + Application.dataPath + "!/assets/", "Save/Screenshoot/thumbScreenShoot" + item.indexName + ".png");
+            pathScreenshoot = Path.Combine("jar:file://" + Application.dataPath + "!/assets/", "Save/Screenshoot/thumbScreenShoot" + item.indexName + ".png");
         }
         else
         {
